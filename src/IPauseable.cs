@@ -1,0 +1,7 @@
+using UnityEngine;
+
+public interface IPauseable
+{
+	void Pause();
+	void UnPause();
+}
