@@ -197,6 +197,8 @@ public class Room : MonoBehaviour {
 	{
 		if (col.tag == "Player")
 		{
+			ClearEnemies();
+			SpawnEnemies();
 		}
 	}
 
