@@ -91,13 +91,15 @@ public class RoomManager : MonoBehaviour {
 		}
 
 		// Do some conflict checking and resolution
-		if (_keyLocation != -1 || _exitLocation != -1)
+		if (_keyLocation != -1 && _exitLocation != -1)
 		{
 			// Once the exit and key are setup, does the exit conflict with the key placement?
 			while (checkKeyConflict() == true)
 			{
-				// If so, assign the key to somewhere new, and check again
-				_keyLocation = Random.Range(0, _RoomIDs.Count);
+				// If so, move the key from its room to somewhere new, and check again
+				GetRoom(_keyLocation).storeKeyHere(false);
+				_keyLocation = _RoomIDs[Random.Range(0, _RoomIDs.Count)];
+				GetRoom(_keyLocation).storeKeyHere(true);
 			}
 		}
 	}

@@ -44,9 +44,15 @@ public class LevelTests
 		Assert.Equal(blockers + sealedDoors, RoomTests.Count("Blocker"));
 
 		Room exit = Assert.Single(manager.getRoomIDs().Select(manager.GetRoom), room => room.isAnExit());
-		Assert.Single(manager.getRoomIDs().Select(manager.GetRoom), room => room.hasTheKey() && room != exit);
+		Room keyRoom = Assert.Single(manager.getRoomIDs().Select(manager.GetRoom), room => room.hasTheKey() && room != exit);
 		Assert.Equal(goals + 1, RoomTests.Count("GoalMarker"));
 		Assert.Equal(exit.transform.position + 1.5f * Vector3.up, GameObject.FindGameObjectsWithTag("GoalMarker").Last().transform.position);
+
+		// An exit moved next to the key room takes the key out of it, into another room
+		exit.becomeExit(false);
+		manager.addRoom(30, keyRoom.getRoomID(), -1, -1, -1, 1, 1f, true, false);
+		Room moved = Assert.Single(manager.getRoomIDs().Select(manager.GetRoom), room => room.hasTheKey());
+		Assert.NotSame(keyRoom, moved);
 	}
 
 	[Fact]
